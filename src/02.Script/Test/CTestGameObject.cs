@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CTestGameObject : MonoBehaviour
+{
+    public void GameObjectTest()
+    {
+        gameObject.SetActive(true);
+    }
+}
