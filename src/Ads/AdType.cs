@@ -1,0 +1,1 @@
+public enum AdType { UnityAd, AdMob }
