@@ -131,6 +131,9 @@ public static class Commands
             Image image = go.GetComponent<Image>();
             if (image != null && image.enabled)
                 sb.AppendFormat(CultureInfo.InvariantCulture, " image={0} fill={1:0.00}", image.sprite ? image.sprite.name : "none", image.fillAmount);
+            if (image != null && image.enabled && image.color.ToString() != Color.white.ToString()) sb.Append(" color=").Append(image.color);
+            LineRenderer line = go.GetComponent<LineRenderer>();
+            if (line != null && line.enabled) sb.Append(" line=").Append((Vector2)line.GetPosition(0)).Append('-').Append((Vector2)line.GetPosition(1));
             SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
             if (sprite != null && sprite.enabled && sprite.sprite) sb.Append(" sprite=").Append(sprite.sprite.name);
             Animator animator = go.GetComponent<Animator>();

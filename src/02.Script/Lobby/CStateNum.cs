@@ -25,7 +25,7 @@ public class CStateNum : MonoBehaviour
 
     public void OpenButtonOn()
     {
-        if (!unLockAni.GetBool("Lock"))
+        if (unLockAni.GetBool("Lock"))
         {
             openButtonOb.SetActive(true);
         }

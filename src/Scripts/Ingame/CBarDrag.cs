@@ -91,6 +91,12 @@ public class CBarDrag : MonoBehaviour{
 				}
 			}
 		}
+		else if(Input.GetMouseButtonDown(0))
+			ScreenDown();
+		else if(Input.GetMouseButton(0) && drag)
+			ScreenDrag();
+		else if(Input.GetMouseButtonUp(0))
+			ScreenUp();
 	}
 	
 	void ScreenDown(){
