@@ -35,9 +35,9 @@ public static class Commands
                 return "";
             case "key":
                 KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
-                Input.KeyDown(key);
-                Frames(1);
-                Input.KeyUp(key);
+                if (w.Length < 3 || w[2] == "down") Input.KeyDown(key);
+                if (w.Length < 3) Frames(1);
+                if (w.Length < 3 || w[2] == "up") Input.KeyUp(key);
                 Frames(1);
                 return "";
             case "click":

@@ -55,7 +55,7 @@ public class C02NumberBlock : CBlock {
         base.BlockSetting(blockData, x, y);
 
         maxLife = blockData.GetBlockTypeIndex() % 100;
-        onePointDown = (float)life / (float)maxLife;
+        onePointDown = 1f / (float)maxLife;
         Setting();
     }
 

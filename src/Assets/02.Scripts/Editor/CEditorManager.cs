@@ -173,6 +173,7 @@ public class CEditorManager : MonoBehaviour
         else
         {
             gameManager.GameStart();
+            gameManager.bottonCollider.SetActive( bottonCollider );
             testPlay = true;
         }
 
