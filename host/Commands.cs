@@ -136,6 +136,7 @@ public static class Commands
             if (line != null && line.enabled) sb.Append(" line=").Append((Vector2)line.GetPosition(0)).Append('-').Append((Vector2)line.GetPosition(1));
             SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
             if (sprite != null && sprite.enabled && sprite.sprite) sb.Append(" sprite=").Append(sprite.sprite.name);
+            if (sprite != null && sprite.enabled && sprite.color.ToString() != Color.white.ToString()) sb.Append(" color=").Append(sprite.color);
             Animator animator = go.GetComponent<Animator>();
             if (animator != null && animator.Parameters().Any()) sb.Append(" animator[").Append(string.Join(", ", animator.Parameters())).Append(']');
             InputField field = go.GetComponent<InputField>();

@@ -292,18 +292,18 @@ namespace UnityEngine
             coroutines.Remove(co);
         }
 
-        // One frame: physics messages, Start then Update, coroutines, then a requested scene load.
+        // One frame: Start, physics messages, Update, coroutines, then a requested scene load.
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            Physics();
             List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
             foreach (GameObject go in LiveObjects())
                 foreach (Component c in go.components.ToArray())
                     if (c is MonoBehaviour) behaviours.Add((MonoBehaviour)c);
             foreach (MonoBehaviour mb in behaviours)
                 if (!mb.started && mb.enabled && mb.go.Live) { mb.started = true; Send(mb, "Start"); }
+            Physics();
             foreach (MonoBehaviour mb in behaviours)
                 if (mb.started && mb.enabled && mb.go.Live) Send(mb, "Update");
             foreach (Coroutine co in coroutines.ToArray())
