@@ -54,16 +54,17 @@ namespace GoogleMobileAds.Api
         public double Amount = 1;
     }
 
-    public class InterstitialAd
+    // What both AdMob ad kinds do: load (or have no fill), say whether loaded, open and close once shown.
+    public abstract class AdBase
     {
-        readonly string adUnitId;
         bool loaded;
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+#pragma warning disable CS0067 // no ad here takes the player out of the app
+        public event EventHandler<EventArgs> OnAdLeavingApplication;
+#pragma warning restore CS0067
 
-        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
-
-        public void LoadAd(AdRequest request)
+        protected void Load()
         {
             loaded = !MobileAds.NoFill;
             if (loaded) { if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); }
@@ -72,48 +73,52 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() { return loaded; }
 
-        public void Show()
+        protected bool Open(string what)
         {
-            if (!loaded) return;
+            if (!loaded) return false;
             loaded = false;
-            Debug.Log("AdMob: interstitial " + adUnitId + " shown");
+            Debug.Log("AdMob: " + what + " shown");
             if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
+            return true;
+        }
+
+        protected void Close()
+        {
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
 
         public void Destroy() { loaded = false; }
     }
 
-    public class RewardBasedVideoAd
+    public class InterstitialAd : AdBase
+    {
+        readonly string adUnitId;
+        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+        public void LoadAd(AdRequest request) { Load(); }
+        public void Show() { if (Open("interstitial " + adUnitId)) Close(); }
+    }
+
+    public class RewardBasedVideoAd : AdBase
     {
         internal static RewardBasedVideoAd instance;
         public static RewardBasedVideoAd Instance { get { return instance ?? (instance = new RewardBasedVideoAd()); } }
 
-        bool loaded;
         string adUnitId;
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
             this.adUnitId = adUnitId;
-            loaded = !MobileAds.NoFill;
-            if (loaded) { if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty); }
-            else if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
+            Load();
         }
-
-        public bool IsLoaded() { return loaded; }
 
         public void Show()
         {
-            if (!loaded) return;
-            loaded = false;
-            Debug.Log("AdMob: rewarded video " + adUnitId + " shown");
-            if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
+            if (!Open("rewarded video " + adUnitId)) return;
             if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
             if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
-            if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+            Close();
         }
     }
 }

@@ -303,7 +303,7 @@ public class GameTests : GameTest
         Assert.Equal(2, balls.Length);
         Assert.Equal(3, CGameManager.instance.ballCount);
         Run("frames 250");
-        Assert.True(balls.Any(b => b.transform.position.y > 2.1f));
-        Assert.True(balls.Any(b => b.transform.position.y < -2.1f));
+        Assert.Contains(balls, b => b.transform.position.y > 2.1f);
+        Assert.Contains(balls, b => b.transform.position.y < -2.1f);
     }
 }
