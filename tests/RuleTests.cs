@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -54,5 +56,50 @@ public class RuleTests : GameTest
         status.basicDatas[PlayerOption.barArea].high = 2;
         CStatusInfoDataControl.StatusInfoDataSave(status);
         Assert.Equal(2f, CStatusInfoDataControl.StatusInfoDataLoad().basicDatas[PlayerOption.barArea].high);
+    }
+
+    [Fact]
+    public void SaveDataCoinsAndStageLocks()
+    {
+        SaveData save = new SaveData();
+        for (int i = 0; i < 3; i++) Assert.True(save.CoinUse());
+        Assert.False(save.CoinUse());
+        Assert.Equal(0, save.GetCoin());
+        save.MapRefresh(new Dictionary<int, StateData> { { 1, new StateData(1) }, { 4, new StateData(4) } });
+        Assert.Equal(new[] { 0, 1, 4 }, save.GetMapOpenData().Keys.OrderBy(k => k));
+        Assert.Equal(0, save.MapOpenNumber());
+        Assert.True(save.MapOpen(4));
+        Assert.False(save.MapOpen(4));
+        Assert.False(save.MapOpen(2));
+        Assert.Equal(1, save.MapOpenNumber());
+    }
+
+    [Fact]
+    public void NoUnlockOnceEveryStageIsOpen()
+    {
+        Start();
+        CManager manager = CManager.instance;
+        for (int i = 0; i < 20; i++) manager.PlayPointUp(Player.Player2);
+        for (int stage = 1; stage <= 3; stage++)
+        {
+            Assert.True(manager.PlayPointMapOpenModeCheck());
+            manager.MapOpen(stage);
+        }
+        Assert.Equal(3, manager.saveData.MapOpenNumber());
+        Assert.False(manager.PlayPointMapOpenModeCheck());
+        Assert.Equal(20, CDataControl.Load().GetPlayer2PWin());
+    }
+
+    [Fact]
+    public void BlockSideFromBallPosition()
+    {
+        Start("00Game");
+        CBlock block = CObjectPool._current.GetObject("Block_01_Normal").GetComponent<CBlock>();
+        block.transform.position = new Vector3(1, 1, 0);
+        Assert.Equal(ColliderType.Top, block.CheckColliderType(new Vector2(1.1f, 1.5f)));
+        Assert.Equal(ColliderType.Top, block.CheckColliderType(new Vector2(1.3f, 1.3f)));
+        Assert.Equal(ColliderType.Left, block.CheckColliderType(new Vector2(0.5f, 1.2f)));
+        Assert.Equal(ColliderType.Bottom, block.CheckColliderType(new Vector2(0.9f, 0.5f)));
+        Assert.Equal(ColliderType.Right, block.CheckColliderType(new Vector2(1.5f, 0.8f)));
     }
 }
