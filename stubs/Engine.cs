@@ -65,6 +65,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.time = 0;
             Input.Clear();
+            Handheld.Vibrations = 0;
             GoogleMobileAds.Api.RewardBasedVideoAd.instance = null;
         }
 
@@ -419,7 +420,7 @@ namespace UnityEngine
     // No device here: a vibration is only counted.
     public static class Handheld
     {
-        public static int Vibrations { get; private set; }
+        public static int Vibrations { get; internal set; }
         public static void Vibrate() { Vibrations++; }
     }
 

@@ -56,7 +56,7 @@ public abstract class GameTest : IDisposable
     protected static string Run(string line) { return Commands.Execute(line); }
     protected static T Get<T>(string name) { return Commands.Find(name).GetComponent<T>(); }
     protected static string TextOf(string name) { return Get<UnityEngine.UI.Text>(name).text; }
-    protected static bool Shown(string name) { return Commands.Show().Contains("\n" + name + " ") || Commands.Show().StartsWith(name + " "); }
+    protected static bool Shown(string name) { return ("\n" + Commands.Show()).Contains("\n" + name + " "); }
 
     public void Dispose()
     {

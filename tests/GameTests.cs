@@ -142,7 +142,7 @@ public class GameTests : GameTest
         Assert.Equal(up ? "2" : "0", TextOf("PlayerScoreText1"));
         Assert.Equal(up ? "0" : "2", TextOf("PlayerScoreText2"));
         Assert.Contains("BlockOut", Sounds());
-        Assert.Equal(1, Handheld.Vibrations > 0 ? 1 : 0);
+        Assert.Equal(1, Handheld.Vibrations);
         Assert.True(Shown("StartPanel"));
         Assert.Equal("DarkBall", Get<Image>("BallImage5").sprite.name);
         Assert.Equal(up ? 270f : 90f, Balls().Single().ballAngle);
