@@ -256,7 +256,7 @@ namespace UnityEngine
                             if (copy.GetValue(i) is Object && map.TryGetValue((Object)copy.GetValue(i), out mapped)) copy.SetValue(mapped, i);
                         f.SetValue(c, copy);
                     }
-                    else if (value is IList && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]) && f.DeclaringType != typeof(GameObject))
+                    else if (value is IList && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
                     {
                         IList copy = (IList)Activator.CreateInstance(value.GetType());
                         foreach (object item in (IList)value)

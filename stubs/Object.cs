@@ -237,7 +237,6 @@ namespace UnityEngine
             Engine.LiveChanged(go, wasLive);
         }
 
-        internal override Component Copy() { throw new InvalidOperationException("transforms are copied with their objects"); }
         internal void CopyLocal(Transform from) { localPos = from.localPos; localRot = from.localRot; localScl = from.localScl; }
     }
 
