@@ -111,6 +111,33 @@ public class EditorTests : GameTest
     }
 
     [Fact]
+    public void SavedStageSwitchedToAfterNewStageIsSaved()
+    {
+        Start("Editor");
+        Run("click EditorManager CreateStateMap");
+        Run("click StateButton(Clone)#1 StateChange");
+        Run("click BlockType(Clone)#2 Begin");
+        Run("click Cell(Clone)#0 Drop");
+        Run("click EditorManager SaveStateData");
+        Assert.Equal(300, Saved().GetStageData(2).GetDetailMap(0, 0).GetBlockTypeIndex());
+    }
+
+    [Fact]
+    public void BackToEditorEndsTestPlaySoNextPlayServes()
+    {
+        Start("Editor");
+        Run("click EditorManager ModeChangeButton");
+        Run("click EditorManager GamePlay");
+        Run("frames 245");
+        Run("click EditorManager ModeChangeButton");
+        Assert.True(Get<Toggle>("BottonColliderToggle").interactable);
+        Run("click EditorManager ModeChangeButton");
+        Run("click EditorManager GamePlay");
+        Run("frames 245");
+        Assert.True(Shown("Ball(Clone)"));
+    }
+
+    [Fact]
     public void TestPlayRunsWithBottomWallAndReusedNumberBlocks()
     {
         Start("Editor");

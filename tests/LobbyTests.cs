@@ -45,6 +45,21 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
+    public void PagingStopsAtLastButtonWhenStageNumbersHaveGaps()
+    {
+        Start("Editor");
+        Run("click StateButton(Clone)#2 StateChange");
+        Run("click EditorManager StateNumModity");
+        Run("type StateNumInput 5");
+        Run("click EditorManager SaveStateData");
+        Engine.Reset();
+        ToLobby();
+        for (int i = 0; i < 4; i++) Run("click StateScrollView UpButton");
+        Assert.False(Shown("UpArrow"));
+        Assert.Equal(-2160f, Get<RectTransform>("Content").localPosition.x);
+    }
+
+    [Fact]
     public void ChoosingStageSpendsCoinElseOpensAdPopUp()
     {
         ToLobby();

@@ -35,11 +35,20 @@ public class TestSceneTests : GameTest
         string log = Logged(150);
         Assert.Contains("ReflectAngle 240 0", log);
         Assert.Contains("BallAngle 300", log);
-        Assert.Equal("Top", TextOf("TestBarText"));
+        Assert.Equal("Bottom", TextOf("TestBarText"));
         Vector3 at = Commands.Find("TestBall").transform.position;
         Run("frames 10");
         Vector3 now = Commands.Find("TestBall").transform.position;
         Assert.True(now.x > at.x && now.y < at.y);
+    }
+
+    [Fact]
+    public void TestBarEndSendsBallBackSideways()
+    {
+        Start("Test");
+        Run("click TestBar TestStart 0");
+        Run("click TestBall TestStart 10");
+        Assert.Contains("BallAngle 170", Logged(150));
     }
 
     [Fact]

@@ -64,7 +64,7 @@ public class CLobbyScollView : CPagingScrollViewController
                 buttons.Add(stateNum);
 
                 stage++;
-                maxStateNum = count;
+                maxStateNum = stage - 1;
             }
 
             count++;

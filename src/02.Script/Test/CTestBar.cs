@@ -36,13 +36,13 @@ public class CTestBar : MonoBehaviour
         Vector2 right = Util.DirFromAngle(angle - 90) * (0.235f + 0.025f);
 
         checkTopLeftAngle = Util.GetAngle360(_boxCollider2D.transform.localPosition,
-            new Vector3(lineRenderer.GetPosition(1).x + right.x, lineRenderer.GetPosition(0).y + right.y));
+            new Vector3(lineRenderer.GetPosition(0).x + right.x, lineRenderer.GetPosition(0).y + right.y));
         checkTopRightAngle = Util.GetAngle360(_boxCollider2D.transform.localPosition,
-            new Vector3(lineRenderer.GetPosition(0).x + right.x, lineRenderer.GetPosition(1).y + right.y));
+            new Vector3(lineRenderer.GetPosition(1).x + right.x, lineRenderer.GetPosition(1).y + right.y));
         checkBottomLeftAngle = Util.GetAngle360(_boxCollider2D.transform.localPosition,
-            new Vector3(lineRenderer.GetPosition(1).x + left.x, lineRenderer.GetPosition(0).y + left.y));
+            new Vector3(lineRenderer.GetPosition(0).x + left.x, lineRenderer.GetPosition(0).y + left.y));
         checkBottomRightAngle = Util.GetAngle360(_boxCollider2D.transform.localPosition,
-            new Vector3(lineRenderer.GetPosition(0).x + left.x, lineRenderer.GetPosition(1).y + left.y));
+            new Vector3(lineRenderer.GetPosition(1).x + left.x, lineRenderer.GetPosition(1).y + left.y));
 
         _boxCollider2D.transform.rotation = Util.GetRotFromVectors(Vector2.zero, Util.DirFromAngle(angle + 90));
     }

@@ -222,7 +222,7 @@ public class CEditorManager : MonoBehaviour
                 editorBlockParentTr.gameObject.SetActive( false );
             }
 
-            GamePuase();
+            GameReset();
 
             gameManager.EditorModeChange();
 
@@ -536,6 +536,7 @@ public class CEditorManager : MonoBehaviour
     public void StateChangeButton( int stateNum )
     {
         stateData                           = totalStateData.GetStageData( stateNum );
+        stateNumModify                      = false;
 
         BlockDataSetting();
     }
