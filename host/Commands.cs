@@ -46,7 +46,9 @@ public static class Commands
                 return "";
             case "type":
                 string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                Find(w[1]).GetComponent<InputField>().text = parts.Length > 2 ? parts[2] : "";
+                InputField input = Find(w[1]).GetComponent<InputField>();
+                input.text = parts.Length > 2 ? parts[2] : "";
+                if (input.onEndEdit != null) input.onEndEdit();
                 Frames(1);
                 return "";
             case "toggle":
@@ -118,6 +120,9 @@ public static class Commands
         return hidden;
     }
 
+    // How many of each AudioSource's sounds show has printed.
+    static readonly Dictionary<AudioSource, int> heard = new Dictionary<AudioSource, int>();
+
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -145,6 +150,17 @@ public static class Commands
             if (toggle != null) sb.Append(toggle.isOn ? " on" : " off");
             Selectable selectable = go.GetComponent<Selectable>();
             if (selectable != null && !selectable.interactable) sb.Append(" (not interactable)");
+            AudioSource audio = go.GetComponent<AudioSource>();
+            if (audio != null)
+            {
+                int shown;
+                heard.TryGetValue(audio, out shown);
+                if (audio.Played.Count > shown) sb.Append(" sounds=").Append(string.Join(",", audio.Played.Skip(shown)));
+                heard[audio] = audio.Played.Count;
+            }
+            ParticleSystem particles = go.GetComponent<ParticleSystem>();
+            if (particles != null && particles.IsAlive(true))
+                sb.Append(" effect color=").Append(particles.main.startColor.color).Append(" rotation=").Append(particles.shape.rotation);
             sb.AppendLine();
         }
         return sb.ToString();

@@ -108,14 +108,15 @@ namespace UnityEngine
         }
     }
 
-    // Keeps its parameters; no clips play.
+    // Keeps its parameters; no clips play. What the scene's controller does with a parameter set is handed in.
     public class Animator : Behaviour
     {
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         List<string> triggers = new List<string>();
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public Action<Animator, string> controller;
+        public void SetBool(string name, bool value) { bools[name] = value; if (controller != null) controller(this, name); }
         public bool GetBool(string name) { bool value; return bools.TryGetValue(name, out value) && value; }
-        public void SetTrigger(string name) { triggers.Add(name); }
+        public void SetTrigger(string name) { triggers.Add(name); if (controller != null) controller(this, name); }
         public IEnumerable<string> Parameters()
         {
             foreach (KeyValuePair<string, bool> b in bools) yield return b.Key + "=" + b.Value;

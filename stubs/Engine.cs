@@ -179,7 +179,7 @@ namespace UnityEngine
             Console.Error.WriteLine("Exception: " + e);
         }
 
-        // Instantiate: serialized fields copied, references into the copied hierarchy pointed at the copies.
+        // Instantiate: serialized fields copied, references (and wired handlers) into the copied hierarchy pointed at the copies.
         internal static GameObject Clone(GameObject source)
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -249,6 +249,8 @@ namespace UnityEngine
                     Object o = value as Object;
                     Object mapped;
                     if (o != null && map.TryGetValue(o, out mapped)) f.SetValue(c, mapped);
+                    else if (value is Delegate && ((Delegate)value).Target is Object && map.TryGetValue((Object)((Delegate)value).Target, out mapped))
+                        f.SetValue(c, Delegate.CreateDelegate(f.FieldType, mapped, ((Delegate)value).Method));
                     else if (value is Array && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     {
                         Array copy = (Array)((Array)value).Clone();

@@ -30,6 +30,8 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public string text = "";
+        // What the scene wires to the end of an edit.
+        public Action onEndEdit;
     }
 
     public class Toggle : Selectable

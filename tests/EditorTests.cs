@@ -23,14 +23,11 @@ public class EditorTests : GameTest
         Assert.Equal("Code : 1000", palette[12].codeNum.text);
 
         Run("type NumberInput#0 150");
-        Run("click BlockType(Clone)#1 NumberChange");
         Assert.Equal("Code : 299", palette[1].codeNum.text);
         Assert.Equal("99", palette[1].numberInput.text);
         Run("type NumberInput#0");
-        Run("click BlockType(Clone)#1 NumberChange");
         Assert.Equal("Code : 299", palette[1].codeNum.text);
         Run("type NumberInput#1 0");
-        Run("click BlockType(Clone)#6 NumberChange");
         Assert.Equal("Code : 701", palette[6].codeNum.text);
         Assert.Equal("1", palette[6].numberInput.text);
     }
@@ -77,8 +74,8 @@ public class EditorTests : GameTest
         Assert.True(Shown("StateNumInput"));
         Run("click BlockType(Clone)#1 Begin");
         Run("click Cell(Clone)#20 Drop");
-        Run("toggle StartBallType1 off");
-        Assert.True(Get<Toggle>("StartBallType2").isOn);
+        Run("toggle StartBallType2 on");
+        Assert.False(Get<Toggle>("StartBallType1").isOn);
         byte[] before = File.ReadAllBytes("Assets/Resources/FileData/StateData/StateData.bytes");
         foreach (string number in new[] { "", "0", "2" })
         {

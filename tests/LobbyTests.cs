@@ -120,11 +120,15 @@ public class LobbyTests : GameTest
         Run("frames 2");
         Assert.Equal("<color='#00FF37FF'>1</color>/1", TextOf("PlayPointText"));
         Assert.Equal(3, Regex.Matches(Commands.Show(), "OpenButton").Count);
+        Assert.Equal(3, Regex.Matches(Commands.Show(), @"\bLock#").Count);
         Run("click StateButton(Clone)#1 OpenState");
         Assert.True(CDataControl.Load().GetMapOpenData()[1]);
         Assert.Equal("<color='#FF0000FF'>1</color>/3", TextOf("PlayPointText"));
         Assert.False(Shown("OpenButton"));
         Assert.Contains("UnLock!", string.Join(" ", Get<Animator>("StateButton(Clone)#1").Parameters()));
+        Run("frames 60");
+        Assert.False(Get<Animator>("StateButton(Clone)#1").GetBool("Lock"));
+        Assert.Equal(2, Regex.Matches(Commands.Show(), @"\bLock#").Count);
     }
 
     [Fact]
