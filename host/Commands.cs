@@ -68,6 +68,7 @@ public static class Commands
             case "began": case "down": return TouchPhase.Began;
             case "moved": case "drag": return TouchPhase.Moved;
             case "ended": case "up": return TouchPhase.Ended;
+            case "canceled": return TouchPhase.Canceled;
         }
         throw new ArgumentException("unknown phase " + word);
     }

@@ -36,6 +36,9 @@ namespace UnityEngine
             return (T)(object)clone.components[index];
         }
 
+        // Releases a texture; the game destroys nothing else.
+        public static void Destroy(Object obj) { obj.destroyed = true; }
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? ((Component)target).gameObject;

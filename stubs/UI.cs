@@ -66,5 +66,6 @@ namespace UnityEngine.EventSystems
 
         // No UI raycasts here: the pointer is never over a UI object.
         public bool IsPointerOverGameObject() { return false; }
+        public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 }

@@ -67,6 +67,8 @@ public class GameTests : GameTest
         Run("frames 120");
         Assert.Equal(3f, Commands.Find("BallStartActionRing").transform.localScale.x, 1);
         Assert.Equal(2, Sounds().Count(s => s == "CountDown"));
+        Assert.Equal("1", TextOf("StartNumber1"));
+        Assert.Equal("1", TextOf("StartNumber2"));
         Assert.Equal(Vector3.zero.ToString(), ball.transform.position.ToString());
         bool towardPlayer1 = Get<Animator>("AttackArea1").GetBool("Attack");
         Run("frames 130");
@@ -94,10 +96,13 @@ public class GameTests : GameTest
         Assert.InRange(CGameManager.instance.Player1BarDistance, 28f, 28.1f);
         Assert.StartsWith("28.0", TextOf("BarDistanceText1"));
         Assert.InRange(Get<Image>("BarGaugeImage1").fillAmount, 0.93f, 0.94f);
-        Run("frames 30");
-        Assert.InRange(CGameManager.instance.Player1BarDistance, 28.3f, 28.4f);
+        Bar(3, -1, 1);
+        Run("frames 27");
+        // Both gauges refill at 1.1 a second.
+        Assert.InRange(CGameManager.instance.Player1BarDistance, 28.5f, 28.6f);
+        Assert.InRange(CGameManager.instance.Player2BarDistance, 28.45f, 28.55f);
         Assert.True(line.startColor.a < 1);
-        Run("frames 31");
+        Run("frames 34");
         Assert.False(Shown("Bar(Clone)"));
 
         Run("mouse down 100 900");

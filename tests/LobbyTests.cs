@@ -62,6 +62,8 @@ public class LobbyTests : GameTest
     [Fact]
     public void ChoosingStageSpendsCoinElseOpensAdPopUp()
     {
+        // A folder named saves in the working folder is not the save folder.
+        Directory.CreateDirectory("saves");
         ToLobby();
         Run("click StateButton(Clone)#2 ChoiceState");
         Assert.Equal("03Loading", Engine.SceneName);

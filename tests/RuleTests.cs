@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +73,11 @@ public class RuleTests : GameTest
         Assert.False(save.MapOpen(4));
         Assert.False(save.MapOpen(2));
         Assert.Equal(1, save.MapOpenNumber());
+
+        // The save file is read only as SaveData.
+        Directory.CreateDirectory(Application.persistentDataPath + "Saves");
+        File.Copy("Assets/Resources/FileData/StateData/StateData.bytes", Application.persistentDataPath + "Saves/DataSave01.bin");
+        Assert.Throws<SerializationException>(() => CDataControl.Load());
     }
 
     [Fact]

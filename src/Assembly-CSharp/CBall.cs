@@ -297,7 +297,7 @@ public class CBall : MonoBehaviour {
           }
           else if (fenceOutCheck.GetFenceDir() == FenceDir.Right)
           {
-            transform.position = new Vector3(-3.45f, transform.position.y);
+            transform.position = new Vector3(3.45f, transform.position.y);
 
           }
           else if (fenceOutCheck.GetFenceDir() == FenceDir.Top)

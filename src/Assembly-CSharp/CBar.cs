@@ -77,10 +77,14 @@ public class CBar : MonoBehaviour {
     angle = Util.GetAngle360(firsLinePos, secondLinePos);
 
     SetCollider();
-    for (int i = 0; i < lineRenderer.colorGradient.colorKeys.Length; i++)
+    Gradient colorGradient = lineRenderer.colorGradient;
+    GradientColorKey[] colorKeys = colorGradient.colorKeys;
+    for (int i = 0; i < colorKeys.Length; i++)
     {
-      lineRenderer.colorGradient.colorKeys[i].color = player == Player.Player1 ? Color.red : Color.blue;
+      colorKeys[i].color = player == Player.Player1 ? Color.red : Color.blue;
     }
+    colorGradient.colorKeys = colorKeys;
+    lineRenderer.colorGradient = colorGradient;
     createBarIng = true;
   }
 

@@ -20,9 +20,9 @@ public static class CStatusInfoDataControl
         {
             return new StatusBasicData();
         }
-        FileStream fileStream = new FileStream(STATUS_DATA_PATH, FileMode.Open);
-        object readObject = new BinaryFormatter().Deserialize(fileStream);
-        fileStream.Close();
-        return (StatusBasicData)readObject;
+        using (FileStream fileStream = new FileStream(STATUS_DATA_PATH, FileMode.Open))
+        {
+            return (StatusBasicData)new BinaryFormatter().Deserialize(fileStream);
+        }
     }
 }

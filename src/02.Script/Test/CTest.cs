@@ -23,9 +23,11 @@ public class CTest : MonoBehaviour
     {
         if (angle.text != string.Empty && reflactorAngle.text != string.Empty)
         {
-            float angleValue = float.Parse(angle.text);
-            float reflactorAngleValue = float.Parse(reflactorAngle.text);
-            viewAngle.text = Util.ReflectAngle(reflactorAngleValue , angleValue).ToString();
+            float angleValue, reflactorAngleValue;
+            if (float.TryParse(angle.text, out angleValue) && float.TryParse(reflactorAngle.text, out reflactorAngleValue))
+            {
+                viewAngle.text = Util.ReflectAngle(reflactorAngleValue , angleValue).ToString();
+            }
         }
     }
 }

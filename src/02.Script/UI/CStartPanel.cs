@@ -58,6 +58,8 @@ public class CStartPanel : MonoBehaviour
     public void BallNumberDown()
     {
         num--;
+        startNumber[0].text = num.ToString();
+        startNumber[1].text = num.ToString();
 
         if(num == 2)
         {

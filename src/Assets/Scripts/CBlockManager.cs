@@ -134,6 +134,7 @@ public class CBlockManager : MonoBehaviour
             }
         }
         blockList.Clear();
+        blockDestoryCheck.Clear();
     }
 
     public void Resetting()

@@ -22,7 +22,8 @@ public class CGameManager : MonoBehaviour {
 
     public CBarGauge barGauge = null;
 
-    private double barDistanceDataTiem;
+    private double barDistanceDataTiem; //플레이어2 게이지 시간
+    private double player1BarDistanceDataTiem; //플레이어1 게이지 시간
 
     public static CGameManager instance; //static 선언
     public int ballCount = 5; //공 개수
@@ -158,7 +159,7 @@ public class CGameManager : MonoBehaviour {
             if (Player2BarDistance < barMaxDistance)
             {
                 barDistanceDataTiem += Time.deltaTime;
-                if (barDistanceDataTiem > 0.01)
+                while (barDistanceDataTiem > 0.01)
                 {
                     barDistanceDataTiem -= 0.01;
                     Player2BarDistance += barOneScecondAdd * 0.01f;
@@ -171,10 +172,10 @@ public class CGameManager : MonoBehaviour {
             }
             if (Player1BarDistance < barMaxDistance)
             {
-                barDistanceDataTiem += Time.deltaTime;
-                if (barDistanceDataTiem > 0.01)
+                player1BarDistanceDataTiem += Time.deltaTime;
+                while (player1BarDistanceDataTiem > 0.01)
                 {
-                    barDistanceDataTiem -= 0.01;
+                    player1BarDistanceDataTiem -= 0.01;
                     Player1BarDistance += barOneScecondAdd * 0.01f;
                     if (Player1BarDistance >= barMaxDistance)
                     {

@@ -20,9 +20,9 @@ public static class CStateDataControl
         {
             return new TotalBlockListData();
         }
-        FileStream fileStream = new FileStream(STATE_DATA_PATH, FileMode.Open);
-        object readObject = new BinaryFormatter().Deserialize(fileStream);
-        fileStream.Close();
-        return (TotalBlockListData)readObject;
+        using (FileStream fileStream = new FileStream(STATE_DATA_PATH, FileMode.Open))
+        {
+            return (TotalBlockListData)new BinaryFormatter().Deserialize(fileStream);
+        }
     }
 }

@@ -46,7 +46,7 @@ public class CBarDrag : MonoBehaviour{
 		{	
 			for(int i = 0;i < Input.touchCount; i++)
 			{
-				if(Input.GetTouch(i).phase == TouchPhase.Began)
+				if(Input.GetTouch(i).phase == TouchPhase.Began && !EventSystem.current.IsPointerOverGameObject(Input.GetTouch(i).fingerId))
 				{
 					ScreenTouchDown(Input.GetTouch(i));
 				}
@@ -70,7 +70,7 @@ public class CBarDrag : MonoBehaviour{
 				}
 			
 			
-				if(Input.GetTouch(i).phase == TouchPhase.Ended)
+				if(Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
 				{
 						if(drag == true)
 						{
@@ -141,6 +141,8 @@ public class CBarDrag : MonoBehaviour{
 
 	void ScreenTouchDown(Touch touch)
 	{
+		if(drag) // 다른 손가락으로 그리는 중
+			return;
 		Vector3 pos = GetTouchPos (touch);
 		if(player == Player.Player1){
 			if(pos.y >= gameManager.barAreaLow[(int)player])
@@ -326,6 +328,11 @@ public class CBarDrag : MonoBehaviour{
 	
 	public void CrateBar()
 	{
+		// 길이가 없는 바는 만들지 않는다
+		if (Vector3.Distance (lineRenderer.GetPosition (0), lineRenderer.GetPosition (1)) <= 0) {
+			lineRenderer.enabled = false;
+			return;
+		}
 		barOb = CObjectPool._current.GetObject (barGo);
 		barOb.transform.position = Vector3.zero;
 		CBar bar = barOb.GetComponent <CBar> ();

@@ -476,7 +476,8 @@ public class CEditorManager : MonoBehaviour
             {
                 if( stateNumModInputField.text != string.Empty )
                 {
-                    int stateInputNum                           = int.Parse( stateNumModInputField.text );
+                    int stateInputNum;
+                    int.TryParse( stateNumModInputField.text, out stateInputNum ); //숫자가 아니면 0 (에러팝업)
 
                     if( stateInputNum > 0 )
                     {

@@ -18,5 +18,8 @@ public static class ScreenShot
 
         Directory.CreateDirectory(folder);
         File.WriteAllBytes(Path.Combine(folder, fileName + ".png"), screenShot.EncodeToPNG());
+
+        Object.Destroy(renderTexture);
+        Object.Destroy(screenShot);
     }
 }

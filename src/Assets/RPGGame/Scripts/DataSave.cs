@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -170,7 +171,7 @@ public static class CDataControl
         FileStream fileStream = null;
 
         // 폴더가 없으면 만들어라
-        if (!Directory.Exists("saves")) 
+        if (!Directory.Exists(Application.persistentDataPath + "Saves")) 
         {
             Directory.CreateDirectory(Application.persistentDataPath + "Saves");
         }
@@ -195,6 +196,8 @@ public static class CDataControl
         // 이진 파일로 변환해놓은 데이터를 읽어오거나 
         // 이진파일로 바꿔서 저장하는 기능 클래스
         BinaryFormatter binaryFormatter = new BinaryFormatter();
+        // 세이브 파일에 들어있는 타입만 읽는다
+        binaryFormatter.Binder = new SaveDataBinder();
 
         // 파일을 연다.
         FileStream fileStream = null;
@@ -210,11 +213,34 @@ public static class CDataControl
         if (fileStream != null)
         {
             // 파일에 있는 내용을 deserialize 함수로 역직렬화해서 object 타입으로 변환한다.
-            object readObject = binaryFormatter.Deserialize(fileStream);
-            fileStream.Close();
-            return (SaveData)readObject; // 리턴 바로오면 아래코드 실행 안하니까 변수에 담아서 리턴해 줌.
+            try
+            {
+                object readObject = binaryFormatter.Deserialize(fileStream);
+                return (SaveData)readObject; // 파일은 리턴하면서 finally에서 닫는다.
+            }
+            finally
+            {
+                fileStream.Close(); // 읽다가 실패해도 파일은 닫는다
+            }
         }
 
         return null;
+    }
+}
+
+// 세이브 파일의 타입(SaveData와 그 맵 데이터)이 아니면 역직렬화하지 않는다
+class SaveDataBinder : SerializationBinder
+{
+    static readonly System.Type[] saveDataTypes = { typeof(SaveData), typeof(Dictionary<int, bool>), EqualityComparer<int>.Default.GetType(),
+                                                    typeof(KeyValuePair<int, bool>), typeof(KeyValuePair<int, bool>[]) };
+
+    public override System.Type BindToType(string assemblyName, string typeName)
+    {
+        System.Type type = System.Type.GetType(typeName + ", " + assemblyName);
+        if (System.Array.IndexOf(saveDataTypes, type) < 0)
+        {
+            throw new SerializationException("세이브 파일에 없는 타입 : " + typeName);
+        }
+        return type;
     }
 }
