@@ -231,8 +231,7 @@ public static class CDataControl
 // 세이브 파일의 타입(SaveData와 그 맵 데이터)이 아니면 역직렬화하지 않는다
 class SaveDataBinder : SerializationBinder
 {
-    static readonly System.Type[] saveDataTypes = { typeof(SaveData), typeof(Dictionary<int, bool>), EqualityComparer<int>.Default.GetType(),
-                                                    typeof(KeyValuePair<int, bool>), typeof(KeyValuePair<int, bool>[]) };
+    static readonly System.Type[] saveDataTypes = { typeof(SaveData), typeof(Dictionary<int, bool>), EqualityComparer<int>.Default.GetType(), typeof(KeyValuePair<int, bool>) };
 
     public override System.Type BindToType(string assemblyName, string typeName)
     {
