@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The developer test scenes of src/02.Script/Test, from the start program's "Test" scene.
+// The developer test scenes of src/Scripts/Test, from the start program's "Test" scene.
 public class TestSceneTests : GameTest
 {
     static string Logged(int frames)
