@@ -54,11 +54,11 @@ public class PlayerStatusLevel
     {
         this.barMaxDistanceLevel = barMaxDistanceLevel;
     }
-    public void GetBarDurationTimeLevel(int barDurationTimeLevel)
+    public void SetBarDurationTimeLevel(int barDurationTimeLevel)
     {
         this.barDurationTimeLevel = barDurationTimeLevel;
     }
-    public void GetBarDomainLevel(int barDomainLevel)
+    public void SetBarDomainLevel(int barDomainLevel)
     {
         this.barDomainLevel = barDomainLevel;
     }
@@ -91,7 +91,7 @@ public class PlayerStatusLevel
     {
         barMaxCountLevel++;
     }
-    public void BallMaxCountLevel()
+    public void BallMaxCountLevelUp()
     {
         ballMaxCountLevel++;
     }
