@@ -27,7 +27,7 @@ public class CBlockManager : MonoBehaviour
     {
         for(int i = 0; i < mapData.Count; i++)
         {
-            CBlock[] bkDatas = new CBlock[mapData[i].Length];
+            CBlock[] blockLine = new CBlock[mapData[i].Length];
             for(int k = 0; k < mapData[i].Length; k++)
             {
                 CBlock block = null;
@@ -98,13 +98,13 @@ public class CBlockManager : MonoBehaviour
                     }
                 if(block != null)
                 {
-                    bkDatas[k] = block;
+                    blockLine[k] = block;
                     block.transform.position = new Vector3(startx+interval*k,starty+interval*i);
                     block.transform.SetParent(transform);
                 }
                 }
             }
-            blockList.Add(i,bkDatas);
+            blockList.Add(i,blockLine);
         }
     }
 

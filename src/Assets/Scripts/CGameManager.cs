@@ -477,9 +477,9 @@ public class CGameManager : MonoBehaviour {
         
         ball.AddBallSetting(BallOut, angle,pos,ballType);
 
-        GameObject go1 = CObjectPool._current.GetObject(ballLevelUpEffect);
+        GameObject levelUpEffect = CObjectPool._current.GetObject(ballLevelUpEffect);
 
-        go1.transform.position = pos;
+        levelUpEffect.transform.position = pos;
     }
 
     ///<summary>

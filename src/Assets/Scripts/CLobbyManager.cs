@@ -104,15 +104,15 @@ public class CLobbyManager : MonoBehaviour {
     void SpriteSetting()
     {
         stateViewSprite = new Dictionary<int, Sprite>();
-        Sprite[] effectSprites = Resources.LoadAll<Sprite>("StateScreenShot/");
+        Sprite[] screenShotSprites = Resources.LoadAll<Sprite>("StateScreenShot/");
         
         
-        for (int i = 0; i < effectSprites.Length; i++)
+        for (int i = 0; i < screenShotSprites.Length; i++)
         {
             int key = -1;
-            key = int.Parse(effectSprites[i].name.Substring(5));
+            key = int.Parse(screenShotSprites[i].name.Substring(5));
             if (!stateViewSprite.ContainsKey(key))
-                stateViewSprite.Add(key, effectSprites[i]);
+                stateViewSprite.Add(key, screenShotSprites[i]);
         }
         
         CManager.instance.SetCoinUi(CoinUi);

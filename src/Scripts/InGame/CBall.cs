@@ -353,8 +353,8 @@ public class CBall : MonoBehaviour {
       speed += 1;
 
       CGameManager.instance.soundManager.PlaySound(SoundType.BallLevelUpSound);
-      GameObject temp = CObjectPool._current.GetObject(CGameManager.instance.ballLevelUpEffect);
-      temp.transform.position = transform.position;
+      GameObject levelUpEffect = CObjectPool._current.GetObject(CGameManager.instance.ballLevelUpEffect);
+      levelUpEffect.transform.position = transform.position;
     }
   }
 
@@ -362,13 +362,13 @@ public class CBall : MonoBehaviour {
   {
     if (collision.gameObject.tag == "Fence")
     {
-      CFence temp = collision.gameObject.GetComponent<CFence>();
-      lastBlock = temp.GetLastBlock();
+      CFence fence = collision.gameObject.GetComponent<CFence>();
+      lastBlock = fence.GetLastBlock();
 
       preColliderType = ColliderType.None;
 
       Vector2 dirVec = ballDir;
-      if (temp.fenceDir == FenceDir.Top)
+      if (fence.fenceDir == FenceDir.Top)
       {
         if (dirVec.y > 0)
         {
@@ -376,7 +376,7 @@ public class CBall : MonoBehaviour {
           ballDir = dirVec;
         }
       }
-      else if (temp.fenceDir == FenceDir.Left)
+      else if (fence.fenceDir == FenceDir.Left)
       {
         if (dirVec.x < 0)
         {
@@ -384,7 +384,7 @@ public class CBall : MonoBehaviour {
           ballDir = dirVec;
         }
       }
-      else if (temp.fenceDir == FenceDir.Right)
+      else if (fence.fenceDir == FenceDir.Right)
       {
         if (dirVec.x > 0)
         {
@@ -424,9 +424,9 @@ public class CBall : MonoBehaviour {
       preColliderType = ColliderType.None;
 
       float rotate = ballAngle > 180 ? ballAngle - 180 : ballAngle + 180;
-      float temp = bar.GetAngle(transform);
+      float barAngle = bar.GetAngle(transform);
 
-      ballAngle = Util.ReflectAngle(temp, rotate);
+      ballAngle = Util.ReflectAngle(barAngle, rotate);
 
       ballAngle += (Random.Range(0, 2) <= 0 ? 1 : -1);
 
@@ -525,9 +525,9 @@ public class CBall : MonoBehaviour {
   }
     private void PlayEffect(Vector3 pos, Color color, ColliderType colliderType)
     {
-        GameObject temp = CObjectPool._current.GetObject(effect);
-        temp.transform.position = pos;
-        CEffect effectComponent = temp.GetComponent<CEffect>();
+        GameObject effectOb = CObjectPool._current.GetObject(effect);
+        effectOb.transform.position = pos;
+        CEffect effectComponent = effectOb.GetComponent<CEffect>();
         effectComponent.PlayEffect(colliderType, color);
     }
 

@@ -42,12 +42,12 @@ public class CBar : MonoBehaviour {
     {
       durationTime -= Time.deltaTime;
 
-      float temp = (durationTime / maxDurationTime) * 0.6f;
-      temp += 0.4f;
-      downColor.r = temp;
-      downColor.g = temp;
-      downColor.b = temp;
-      downColor.a = temp;
+      float brightness = (durationTime / maxDurationTime) * 0.6f;
+      brightness += 0.4f;
+      downColor.r = brightness;
+      downColor.g = brightness;
+      downColor.b = brightness;
+      downColor.a = brightness;
 
       lineRenderer.startColor = downColor;
       lineRenderer.endColor = downColor;

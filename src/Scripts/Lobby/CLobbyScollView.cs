@@ -20,11 +20,11 @@ public class CLobbyScollView : CPagingScrollViewController
     {
         List<CStateNum> buttons = new List<CStateNum>();
 
-        int count = 0;
-        int stage = 0;
-        while (stage <= stateData.Count)
+        int mapIndex = 0;
+        int mapCount = 0;
+        while (mapCount <= stateData.Count)
         {
-            if(count <= 0)
+            if(mapIndex <= 0)
             {
                 GameObject go = Instantiate(stateButtonGo);
                 go.transform.SetParent(CachedScrollRect.content);
@@ -42,34 +42,34 @@ public class CLobbyScollView : CPagingScrollViewController
 
                 buttons.Add(stateNum);
 
-                stage++;
+                mapCount++;
                 minStateNum = 0;
             }
-            else if (stateData.ContainsKey(count))
+            else if (stateData.ContainsKey(mapIndex))
             {
                 GameObject go = Instantiate(stateButtonGo);
                 go.transform.SetParent(CachedScrollRect.content);
                 go.transform.localScale = Vector3.one;
 
                 CStateNum stateNum = go.GetComponent<CStateNum>();
-                if (stateViewSprite.ContainsKey(count))
+                if (stateViewSprite.ContainsKey(mapIndex))
                 {
-                    stateNum.Setting(count, stateViewSprite[count], mapData[count]);
+                    stateNum.Setting(mapIndex, stateViewSprite[mapIndex], mapData[mapIndex]);
                 }
                 else
                 {
-                    stateNum.Setting(count, null, mapData[count]);
+                    stateNum.Setting(mapIndex, null, mapData[mapIndex]);
                 }
 
                 buttons.Add(stateNum);
 
-                stage++;
-                maxStateNum = stage - 1;
+                mapCount++;
+                maxStateNum = mapCount - 1;
             }
 
-            count++;
+            mapIndex++;
         }
-        Setting(stage);
+        Setting(mapCount);
         ButtonSetting();
         return buttons;
     }

@@ -252,38 +252,38 @@ public class CEditorManager : MonoBehaviour
 
         int totalCount                                  = totalStateDic.Count;
 
-        int tempCounter                                 = 0;
+        int buttonCount                                 = 0;
 
-        int totalDataCheck                              = 1;
+        int stateNum                                    = 1;
 
-        while( tempCounter < totalCount )
+        while( buttonCount < totalCount )
         {
-            if( totalStateDic.ContainsKey( totalDataCheck ) )
+            if( totalStateDic.ContainsKey( stateNum ) )
             {
-                if( tempCounter < editorStateButtonList.Count )
+                if( buttonCount < editorStateButtonList.Count )
                 {
-                    editorStateButtonList[ tempCounter ].Setting( totalDataCheck );
+                    editorStateButtonList[ buttonCount ].Setting( stateNum );
                 }
                 else
                 {
                     GameObject buttonGo         = CObjectPool._current.GetObject( editorStateButtonGo );
                     buttonGo.transform.SetParent( editorStateButtonParentTr );
 
-                    CEditorStateButton buttonList           = buttonGo.GetComponent<CEditorStateButton>();
-                    buttonList.Setting( totalDataCheck );
+                    CEditorStateButton stateButton          = buttonGo.GetComponent<CEditorStateButton>();
+                    stateButton.Setting( stateNum );
 
-                    editorStateButtonList.Add( buttonList );
+                    editorStateButtonList.Add( stateButton );
                 }
 
-                tempCounter++;
+                buttonCount++;
             }
 
-            totalDataCheck++;
+            stateNum++;
         }
 
-        while( tempCounter < editorStateButtonList.Count )
+        while( buttonCount < editorStateButtonList.Count )
         {
-            CEditorStateButton deleteData               = editorStateButtonList[ tempCounter ];
+            CEditorStateButton deleteData               = editorStateButtonList[ buttonCount ];
 
             editorStateButtonList.Remove( deleteData );
 
@@ -304,22 +304,22 @@ public class CEditorManager : MonoBehaviour
             {
                 for( int j = 0 ; j < 4 ; j ++ )
                 {
-                    GameObject blockInfoPibot           = (GameObject)Instantiate( blockTypeGo );
+                    GameObject blockInfoGo              = (GameObject)Instantiate( blockTypeGo );
 
-                    CEditorBlockInfo blockInfo          = blockInfoPibot.GetComponent<CEditorBlockInfo>();
+                    CEditorBlockInfo blockInfo          = blockInfoGo.GetComponent<CEditorBlockInfo>();
 
                     blockInfo.Setting( (BallType)j );
-                    blockInfoPibot.transform.SetParent( blockTypeContent );
+                    blockInfoGo.transform.SetParent( blockTypeContent );
                 }
             }
             else
             {
-                GameObject blockInfoPibot           = (GameObject)Instantiate( blockTypeGo );
+                GameObject blockInfoGo              = (GameObject)Instantiate( blockTypeGo );
 
-                CEditorBlockInfo blockInfo          = blockInfoPibot.GetComponent<CEditorBlockInfo>();
+                CEditorBlockInfo blockInfo          = blockInfoGo.GetComponent<CEditorBlockInfo>();
 
                 blockInfo.Setting( (BlockType)i );
-                blockInfoPibot.transform.SetParent( blockTypeContent );
+                blockInfoGo.transform.SetParent( blockTypeContent );
             }
         }
 
