@@ -109,8 +109,7 @@ public class CLobbyManager : MonoBehaviour {
         
         for (int i = 0; i < screenShotSprites.Length; i++)
         {
-            int key = -1;
-            key = int.Parse(screenShotSprites[i].name.Substring(5));
+            int key = int.Parse(screenShotSprites[i].name.Substring(5));
             if (!stateViewSprite.ContainsKey(key))
                 stateViewSprite.Add(key, screenShotSprites[i]);
         }

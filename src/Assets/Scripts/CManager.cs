@@ -92,10 +92,7 @@ public class CManager : MonoBehaviour {
    
         BinaryFormatter binaryFormatter = new BinaryFormatter();
    
-        object obj = binaryFormatter.Deserialize(stream);
-   
-        
-        totalBlockListData = (TotalBlockListData)obj; 
+        totalBlockListData = (TotalBlockListData)binaryFormatter.Deserialize(stream);
         saveData = CDataControl.Load();
         if(saveData == null)
             saveData = new SaveData();

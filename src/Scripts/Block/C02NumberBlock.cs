@@ -55,7 +55,7 @@ public class C02NumberBlock : CBlock {
         base.BlockSetting(blockData, x, y);
 
         maxLife = blockData.GetBlockTypeIndex() % 100;
-        onePointDown = 1f / (float)maxLife;
+        onePointDown = 1f / maxLife;
         Setting();
     }
 

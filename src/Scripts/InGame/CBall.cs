@@ -346,7 +346,7 @@ public class CBall : MonoBehaviour {
       ballLevel++;
       ballLevelPoint = 5;
 
-      ballType = ((BallType)(ballLevel - 1));
+      ballType = (BallType)(ballLevel - 1);
       ballSprite.sprite = CGameManager.instance.GetSprite(ballType);
       ballSpriteEffect.sprite = CGameManager.instance.GetSprite(ballType.ToString() + "_effect");
 

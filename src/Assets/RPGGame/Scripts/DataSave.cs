@@ -215,8 +215,7 @@ public static class CDataControl
             // 파일에 있는 내용을 deserialize 함수로 역직렬화해서 object 타입으로 변환한다.
             try
             {
-                object readObject = binaryFormatter.Deserialize(fileStream);
-                return (SaveData)readObject; // 파일은 리턴하면서 finally에서 닫는다.
+                return (SaveData)binaryFormatter.Deserialize(fileStream); // 파일은 리턴하면서 finally에서 닫는다.
             }
             finally
             {

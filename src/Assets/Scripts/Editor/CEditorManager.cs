@@ -304,7 +304,7 @@ public class CEditorManager : MonoBehaviour
             {
                 for( int j = 0 ; j < 4 ; j ++ )
                 {
-                    GameObject blockInfoGo              = (GameObject)Instantiate( blockTypeGo );
+                    GameObject blockInfoGo              = Instantiate( blockTypeGo );
 
                     CEditorBlockInfo blockInfo          = blockInfoGo.GetComponent<CEditorBlockInfo>();
 
@@ -314,7 +314,7 @@ public class CEditorManager : MonoBehaviour
             }
             else
             {
-                GameObject blockInfoGo              = (GameObject)Instantiate( blockTypeGo );
+                GameObject blockInfoGo              = Instantiate( blockTypeGo );
 
                 CEditorBlockInfo blockInfo          = blockInfoGo.GetComponent<CEditorBlockInfo>();
 
