@@ -35,61 +35,61 @@ public class CBlockManager : MonoBehaviour
                 if(blockType > 0)
                 {
                 int typeNum = blockType/100;
-                switch (typeNum)
+                switch ((BlockType)typeNum)
                     {
-                        case 1:
+                        case BlockType.Block_01_Normal:
                             C01NormalBlock normalBlock = CObjectPool._current.GetObject(((BlockType)typeNum).ToString()).GetComponent<C01NormalBlock>();
                             normalBlock.BlockSetting(mapData[i][k],k,i);
                             block = normalBlock;
                             blockDestoryCheck.Add(block);
                             break;
-                        case 2:
+                        case BlockType.Block_02_Number:
                             C02NumberBlock numberBlock = CObjectPool._current.GetObject(((BlockType)typeNum).ToString()).GetComponent<C02NumberBlock>();
                             numberBlock.BlockSetting(mapData[i][k],k,i);
                             block = numberBlock;
                             blockDestoryCheck.Add(block);
                             break;
-                        case 3:
+                        case BlockType.Block_03_Indestructible:
                             C03IndestructibleBlock indestructibleBlock = CObjectPool._current.GetObject(((BlockType)typeNum).ToString()).GetComponent<C03IndestructibleBlock>();
                             indestructibleBlock.BlockSetting(mapData[i][k],k,i);
                             block = indestructibleBlock;
                             break;
-                        case 4:
+                        case BlockType.Block_04_NonPenetrationg:
                             C04NonPenetratingBlock nonPenetratingBlock = CObjectPool._current.GetObject(((BlockType)typeNum).ToString()).GetComponent<C04NonPenetratingBlock>();
                             nonPenetratingBlock.BlockSetting(mapData[i][k],k,i);
                             block = nonPenetratingBlock;
                             blockDestoryCheck.Add(block);
                             break;
-                        case 5:
+                        case BlockType.Block_05_Blue:
                             C05BlueBlock blueBlock = CObjectPool._current.GetObject(((BlockType)typeNum).ToString()).GetComponent<C05BlueBlock>();
                             blueBlock.BlockSetting(mapData[i][k],k,i);
                             block = blueBlock;
                             blockDestoryCheck.Add(block);
                             break;
-                        case 6:
+                        case BlockType.Block_06_Red:
                             C06RedBlock redBlock = CObjectPool._current.GetObject(((BlockType)typeNum).ToString()).GetComponent<C06RedBlock>();
                             redBlock.BlockSetting(mapData[i][k],k,i);
                             block = redBlock;
                             blockDestoryCheck.Add(block);
                             break;
-                        case 7:
+                        case BlockType.Block_07_Coin:
                             C07CoinBlock coinBlock = CObjectPool._current.GetObject(((BlockType)typeNum).ToString()).GetComponent<C07CoinBlock>();
                             coinBlock.BlockSetting(mapData[i][k],k,i);
                             block = coinBlock;
                             blockDestoryCheck.Add(block);
                             break;
-                        case 8:
+                        case BlockType.Block_08_Star:
                             C08StarBlock starBlock = CObjectPool._current.GetObject(((BlockType)typeNum).ToString()).GetComponent<C08StarBlock>();
                             starBlock.BlockSetting(mapData[i][k],k,i);
                             block = starBlock;
                             break;
-                        case 9:
+                        case BlockType.Block_09_Ball:
                             C09BallBlock ballBlock = CObjectPool._current.GetObject(((BlockType)typeNum).ToString()).GetComponent<C09BallBlock>();
                             ballBlock.BlockSetting(mapData[i][k],k,i);
                             block = ballBlock;
                             blockDestoryCheck.Add(block);
                             break;
-                        case 10:
+                        case BlockType.Block_10_RandomItem:
                             C10RandomItemBlock randomItemBlock = CObjectPool._current.GetObject(((BlockType)typeNum).ToString()).GetComponent<C10RandomItemBlock>();
                             randomItemBlock.BlockSetting(mapData[i][k],k,i);
                             block = randomItemBlock;

@@ -300,7 +300,7 @@ public class CEditorManager : MonoBehaviour
     {
         for( int i = 1 ; i < 11 ; i++ )
         {
-            if( i == 9 )
+            if( (BlockType)i == BlockType.Block_09_Ball )
             {
                 for( int j = 0 ; j < 4 ; j ++ )
                 {
