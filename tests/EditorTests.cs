@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The map editor's jobs, from the editor scene, on the copy of the stage file.
+// The map editor, from the editor scene, on the copy of the stage file.
 public class EditorTests : GameTest
 {
     static CEditorBlock Cell(int x, int y) { return Get<CEditorBlock>("Cell(Clone)#" + (y * 11 + x)); }

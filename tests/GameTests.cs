@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The game scene's jobs, played from the start through the lobby.
+// The game scene, played from the start through the lobby.
 public class GameTests : GameTest
 {
     static void ToGame(int stage)

@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-// The start and the lobby's jobs, run through the start program's scenes.
+// The start and the lobby, run through the start program's scenes.
 public class LobbyTests : GameTest
 {
     [Fact]

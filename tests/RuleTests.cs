@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 using UnityEngine;
 using Xunit;
 
-// The rules carried by the game's own added types.
+// The rules under the game: angles, the object pool, the stage, status and save files, coins, locks and block sides.
 public class RuleTests : GameTest
 {
     [Fact]
